@@ -81,7 +81,7 @@ public class GameSave : Singleton<GameSave>, ISaveData
 
                 if (characterConfig.LockValue <= newScore)
                 {
-                    if(characterConfig.ItemType == ItemConfig.eItemType.Character)
+                    if(characterConfig.ItemType == cBaseItem.eItemType.Character)
                     {
                         // 99999 serves as a value meant to reach any score threshold, so
                         // SetCharacterUnlockedData marks the item as -1, unlocked.
@@ -108,7 +108,7 @@ public class GameSave : Singleton<GameSave>, ISaveData
 
                 if (characterConfig.LockValue <= newScore)
                 {
-                    if (characterConfig.ItemType == ItemConfig.eItemType.Character)
+                    if (characterConfig.ItemType == cBaseItem.eItemType.Character)
                     {
                         Singleton<GameSave>.I.SetCharacterUnlockedData(characterConfig.ItemId, 99999);
                         Singleton<GameSave>.I.SetCurrentCharacter(characterConfig.ItemId);
