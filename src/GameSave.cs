@@ -74,8 +74,6 @@ public class GameSave : Singleton<GameSave>, ISaveData
             var characterConfigList = ItemConfig.sCharacterConfig;
             foreach (var characterConfig in characterConfigList)
             {
-                // Item lock state is checked through IsCharacterUnlocked, which returns true for
-                // every id, so this check always skips.
                 if (characterConfig.LockType != cBaseItem.eLockType.Lock_Score || Singleton<GameSave>.I.IsCharacterUnlocked(characterConfig.ItemId))
                     continue;
 
@@ -147,7 +145,7 @@ public class GameSave : Singleton<GameSave>, ISaveData
 
     public bool IsCharacterUnlocked(int id)
     {
-        return true;
+        return mData.CharacterUnlockData[id] == -1;
     }
 
     public int GetCharacterUnlockedData(int id)

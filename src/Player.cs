@@ -98,8 +98,8 @@ public class Player : MonoBehaviour
     private void Move(float dt)
     {
         mAnimator.SetBool("IsMoving", true);
-        // Walk speed is one world unit per second; MoveSpeed is not applied here.
-        transform.position += (mIsMoveRight ? Vector3.right : Vector3.left) * dt;
+        // Walk speed is MoveSpeed world units per second.
+        transform.position += (mIsMoveRight ? Vector3.right : Vector3.left) * MoveSpeed * dt;
 
         mSmokeTimer -= dt;
         if (mSmokeTimer <= 0)

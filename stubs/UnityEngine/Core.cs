@@ -39,6 +39,9 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            Engine.Active().SelectMany(g => g.components).OfType<T>().ToArray();
+
         public static GameObject Instantiate(GameObject original) =>
             Instantiate(original, original.transform.position, original.transform.localRotation);
 
