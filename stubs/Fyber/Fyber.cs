@@ -1,7 +1,7 @@
 // Stand-in for the Fyber ad SDK (namespace FyberPlugin), not the SDK: no ad network is reached.
-// A request made after Start is answered at once with an ad of its format; a request before Start
-// fails. Starting an ad plays it to its end at once: AdStarted, then AdFinished with status OK
-// and "CLOSE_FINISHED".
+// A request made after Start is answered at once with an ad of its format, or AdNotAvailable while
+// the host hook NoFill is set; a request before Start fails. Starting an ad plays it to its end at
+// once: AdStarted, then AdFinished with status OK and "CLOSE_FINISHED".
 using System;
 
 namespace FyberPlugin
@@ -42,7 +42,9 @@ namespace FyberPlugin
 
         internal static void Answer(AdFormat format)
         {
-            if (Fyber.started)
+            if (Fyber.started && Fyber.NoFill)
+                AdNotAvailable?.Invoke(format);
+            else if (Fyber.started)
                 AdAvailable?.Invoke(new Ad { AdFormat = format });
             else
                 RequestFail?.Invoke(new RequestError { Description = "The SDK is not started." });
@@ -58,6 +60,9 @@ namespace FyberPlugin
     public class Fyber
     {
         internal static bool started;
+
+        /// <summary>Host hook: the network has no ad to give.</summary>
+        public static bool NoFill;
 
         public static Fyber With(string appId) => new Fyber();
 

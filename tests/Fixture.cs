@@ -1,0 +1,43 @@
+using System.IO;
+using FyberPlugin;
+using UnityEngine;
+using Xunit;
+
+static class Fixture
+{
+    public static GameSave Save => Singleton<GameSave>.I;
+    public static AdsManager Ads => SingletonMono<AdsManager>.I;
+
+    public static string NewFolder() => Path.Combine(Path.GetTempPath(), "hopper-tests", Path.GetRandomFileName());
+
+    /// <summary>The example's scene past its opening fade, on a new save folder or one holding this save.</summary>
+    public static GameScene Start(string saveJson = null, string folder = null)
+    {
+        Application.persistentDataPath = folder ?? NewFolder();
+        if (saveJson != null)
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "gamedata.json"), saveJson);
+        }
+        Fyber.NoFill = false;
+        GameScene scene = GameScene.Load();
+        scene.Wait(1.5f);
+        return scene;
+    }
+
+    /// <summary>Runs the commands and returns what the screen then shows.</summary>
+    public static string Do(this GameScene scene, params string[] commands)
+    {
+        foreach (string command in commands)
+            Assert.True(scene.Run(command), command);
+        return scene.Describe();
+    }
+
+    /// <summary>Leaves no video or interstitial buffered from an earlier scene: the network has none.</summary>
+    public static void NoAds()
+    {
+        Fyber.NoFill = true;
+        Ads.ShowVideo(null);
+        Ads.ShowInterstitial();
+    }
+}
