@@ -117,6 +117,9 @@ public class GameScene
         Menu.SubIngameDeadMenu = dead;
         Menu.PopupInfo = popup;
 
+        // The scene is saved showing the main menu alone.
+        foreach (Component panel in new Component[] { settings, characters, flags, ingame })
+            panel.gameObject.SetActive(false);
         root.SetActive(true);
         SoundOutput = sound.transform.GetChild(0).GetComponent<AudioSource>();
         // GameMenu wakes last, once everything it finds is there.
