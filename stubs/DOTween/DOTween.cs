@@ -201,67 +201,43 @@ namespace DG.Tweening
         static Vector3 Lerp(Vector3 from, Vector3 to, float k) =>
             new Vector3(Lerp(from.x, to.x, k), Lerp(from.y, to.y, k), Lerp(from.z, to.z, k));
 
-        public static Tweener DOFade(this Image target, float endValue, float duration) =>
+        static Tweener To(UnityEngine.Object target, float duration, Func<float> getter, Action<float> setter, float endValue) =>
             new Tweener(target, duration, () =>
             {
-                float from = target.color.a;
-                return k => target.color.a = Lerp(from, endValue, k);
+                float from = getter();
+                return k => setter(Lerp(from, endValue, k));
             });
 
-        public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration) =>
+        static Tweener To(UnityEngine.Object target, float duration, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue) =>
             new Tweener(target, duration, () =>
             {
-                float from = target.color.a;
-                return k => target.color.a = Lerp(from, endValue, k);
+                Vector3 from = getter();
+                return k => setter(Lerp(from, endValue, k));
             });
+
+        public static Tweener DOFade(this Image target, float endValue, float duration) =>
+            To(target, duration, () => target.color.a, a => target.color.a = a, endValue);
+
+        public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration) =>
+            To(target, duration, () => target.color.a, a => target.color.a = a, endValue);
 
         /// <summary>Turns through the plain difference of the angles in either mode.</summary>
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
-            new Tweener(target, duration, () =>
-            {
-                Vector3 from = target.localEulerAngles;
-                return k => target.localEulerAngles = Lerp(from, endValue, k);
-            });
+            To(target, duration, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue);
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) =>
-            new Tweener(target, duration, () =>
-            {
-                Vector3 from = target.localScale;
-                return k => target.localScale = Lerp(from, endValue, k);
-            });
+            To(target, duration, () => target.localScale, v => target.localScale = v, endValue);
 
         public static Tweener DOScale(this Transform target, float endValue, float duration) =>
             target.DOScale(new Vector3(endValue, endValue, endValue), duration);
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration) =>
-            new Tweener(target, duration, () =>
-            {
-                float from = target.position.x;
-                return k =>
-                {
-                    Vector3 p = target.position;
-                    p.x = Lerp(from, endValue, k);
-                    target.position = p;
-                };
-            });
+            To(target, duration, () => target.position.x, x => target.position = new Vector3(x, target.position.y, target.position.z), endValue);
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration) =>
-            new Tweener(target, duration, () =>
-            {
-                float from = target.position.y;
-                return k =>
-                {
-                    Vector3 p = target.position;
-                    p.y = Lerp(from, endValue, k);
-                    target.position = p;
-                };
-            });
+            To(target, duration, () => target.position.y, y => target.position = new Vector3(target.position.x, y, target.position.z), endValue);
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration) =>
-            new Tweener(target, duration, () =>
-            {
-                float from = target.localPosition.y;
-                return k => target.localPosition.y = Lerp(from, endValue, k);
-            });
+            To(target, duration, () => target.localPosition.y, y => target.localPosition.y = y, endValue);
     }
 }
