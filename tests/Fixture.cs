@@ -13,6 +13,13 @@ static class Fixture
     /// <summary>The example's scene past its opening fade, on a new save folder or one holding this save.</summary>
     public static GameScene Start(string saveJson = null, string folder = null)
     {
+        GameScene scene = Load(saveJson, folder);
+        scene.Wait(1.5f);
+        return scene;
+    }
+
+    public static GameScene Load(string saveJson = null, string folder = null)
+    {
         Application.persistentDataPath = folder ?? NewFolder();
         if (saveJson != null)
         {
@@ -20,9 +27,7 @@ static class Fixture
             File.WriteAllText(Path.Combine(Application.persistentDataPath, "gamedata.json"), saveJson);
         }
         Fyber.NoFill = false;
-        GameScene scene = GameScene.Load();
-        scene.Wait(1.5f);
-        return scene;
+        return GameScene.Load();
     }
 
     /// <summary>Runs the commands and returns what the screen then shows.</summary>

@@ -9,10 +9,7 @@ public class MenuTests
     [Fact]
     public void StartOpensMainMenuBehindFadeWithSavedScoreGoldAndSound()
     {
-        Application.persistentDataPath = NewFolder();
-        System.IO.Directory.CreateDirectory(Application.persistentDataPath);
-        System.IO.File.WriteAllText(Application.persistentDataPath + "/gamedata.json", "{\"Money\":12,\"HighestScore\":7,\"SFX\":false}");
-        GameScene scene = GameScene.Load();
+        GameScene scene = Load("{\"Money\":12,\"HighestScore\":7,\"SFX\":false}");
         Assert.StartsWith("(transition)", scene.Do("wait 0.1"));
 
         string screen = scene.Do("wait 1.2");
