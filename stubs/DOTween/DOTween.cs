@@ -162,9 +162,11 @@ namespace DG.Tweening
         {
             foreach (Tween t in tweens.ToArray())
             {
-                if (!t.killed && !(t.target is UnityEngine.Object o && o == null))
+                if (t.target is UnityEngine.Object o && o == null)
+                    t.Kill();
+                if (!t.killed)
                     t.Advance(Time.deltaTime);
-                if (t.killed || t.target is UnityEngine.Object d && d == null)
+                if (t.killed)
                     tweens.Remove(t);
             }
         }
