@@ -85,11 +85,13 @@ public class GameSave : Singleton<GameSave>, ISaveData
                         // SetCharacterUnlockedData marks the item as -1, unlocked.
                         Singleton<GameSave>.I.SetCharacterUnlockedData(characterConfig.ItemId, 99999);
                         Singleton<GameSave>.I.SetCurrentCharacter(characterConfig.ItemId);
+                        SingletonMono<GameMenu>.I.SubCharacterMenu.UpdateUI();
                     }
                     else
                     {
                         Singleton<GameSave>.I.SetFlagUnlockedData(characterConfig.ItemId, 99999);
                         Singleton<GameSave>.I.SetCurrentFlag(characterConfig.ItemId);
+                        SingletonMono<GameMenu>.I.SubFlagMenu.UpdateUI();
                     }
                     // Only one item per list can unlock for each new high score.
                     break;
@@ -110,11 +112,13 @@ public class GameSave : Singleton<GameSave>, ISaveData
                     {
                         Singleton<GameSave>.I.SetCharacterUnlockedData(characterConfig.ItemId, 99999);
                         Singleton<GameSave>.I.SetCurrentCharacter(characterConfig.ItemId);
+                        SingletonMono<GameMenu>.I.SubCharacterMenu.UpdateUI();
                     }
                     else
                     {
                         Singleton<GameSave>.I.SetFlagUnlockedData(characterConfig.ItemId, 99999);
                         Singleton<GameSave>.I.SetCurrentFlag(characterConfig.ItemId);
+                        SingletonMono<GameMenu>.I.SubFlagMenu.UpdateUI();
                     }
                     break;
                 }

@@ -136,6 +136,7 @@ public class MenuTests
         Assert.True(Save.IsCharacterUnlocked(100));
         Assert.Equal(100, Save.GetCurrentCharacter());
         Assert.False(Save.IsCharacterUnlocked(101));
+        Assert.Contains("  Character1 Unlocked\n", scene.Do("touch Box side", "wait 1", "tap Home", "wait 1.2", "tap Characters", "wait 1.2"));
     }
 
     [Fact]
