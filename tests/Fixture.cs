@@ -10,6 +10,9 @@ static class Fixture
 
     public static string NewFolder() => Path.Combine(Path.GetTempPath(), "hopper-tests", Path.GetRandomFileName());
 
+    /// <summary>Where GameSave is written in the current save folder.</summary>
+    public static string SaveFile => Path.Combine(Application.persistentDataPath, "gamedata.json");
+
     /// <summary>The example's scene past its opening fade, on a new save folder or one holding this save.</summary>
     public static GameScene Start(string saveJson = null, string folder = null)
     {
@@ -24,7 +27,7 @@ static class Fixture
         if (saveJson != null)
         {
             Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(Path.Combine(Application.persistentDataPath, "gamedata.json"), saveJson);
+            File.WriteAllText(SaveFile, saveJson);
         }
         Fyber.NoFill = false;
         return GameScene.Load();

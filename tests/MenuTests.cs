@@ -31,18 +31,13 @@ public class MenuTests
         Assert.Contains("(SoundOff)", screen);
         Assert.DoesNotContain("(SoundOn)", screen);
         Assert.DoesNotContain("sounds:", screen);
-        Assert.Contains("\"SFX\":false", System.IO.File.ReadAllText(SaveFile(scene, "pause")));
+        scene.Do("pause");
+        Assert.Contains("\"SFX\":false", System.IO.File.ReadAllText(SaveFile));
 
         screen = scene.Do("tap Sound");
         Assert.Contains("(SoundOn)", screen);
         Assert.Contains("sounds: MENU_CLICK", screen);
         Assert.DoesNotContain("SubSettingMenu", scene.Do("tap CloseSettings"));
-    }
-
-    static string SaveFile(GameScene scene, string command)
-    {
-        scene.Do(command);
-        return Application.persistentDataPath + "/gamedata.json";
     }
 
     [Fact]

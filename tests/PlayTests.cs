@@ -129,11 +129,10 @@ public class PlayTests
     public void SavedOnPauseFocusLossAndQuitAndRestoredAtTheNextStart()
     {
         GameScene scene = Start();
-        string file = Path.Combine(Application.persistentDataPath, "gamedata.json");
         scene.Do("tap Play", "touch Coin", "unfocus");
-        Assert.Contains("\"Money\":1", File.ReadAllText(file));
+        Assert.Contains("\"Money\":1", File.ReadAllText(SaveFile));
         scene.Do("touch Flag", "pause");
-        Assert.Contains("\"HighestScore\":1", File.ReadAllText(file));
+        Assert.Contains("\"HighestScore\":1", File.ReadAllText(SaveFile));
         scene.Do("touch Coin", "quit");
 
         scene = Start(folder: Application.persistentDataPath);

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +9,7 @@ public class SaveTests
     [Fact]
     public void NoFileGivesDefaultsAndSavedProgressComesBack()
     {
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Application.persistentDataPath = Fixture.NewFolder();
         ItemConfig.Init();
         Singleton<GameSave>.I.RegisterSaveData();
         Singleton<SaveGameManager>.I.Load(true, true);
