@@ -85,7 +85,7 @@ namespace UnityEngine
 
         /// <summary>Where the game saves; the host may point it elsewhere.</summary>
         public static string persistentDataPath =
-            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "hopper");
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "hopper");
     }
 
     public static class QualitySettings
@@ -175,6 +175,9 @@ namespace UnityEngine
         public int width, height;
 
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+
+        /// <summary>Nothing is rendered here, so no GPU memory is held to free.</summary>
+        public void Release() { }
     }
 
     /// <summary>Keeps the properties it is given.</summary>
