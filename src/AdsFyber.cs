@@ -137,14 +137,15 @@ public class AdsFyber : Singleton<AdsFyber>
     private void OnAdFinished(AdResult result)
     {
         AdsManager.AdsVideoEndError error = AdsManager.AdsVideoEndError.UserCancel;
-        if (result.Status == AdStatus.OK)
+        // A rewarded video that ends with an error still reports UserCancel and frees requests.
+        if (result.Status == AdStatus.OK || result.AdFormat == AdFormat.REWARDED_VIDEO)
         {
             switch (result.AdFormat)
             {
                 case AdFormat.REWARDED_VIDEO:
-                    // Only this message counts as a completed view; any other ending reports
-                    // UserCancel.
-                    if (result.Message == "CLOSE_FINISHED")
+                    // Only this message with status OK counts as a completed view; any other ending
+                    // reports UserCancel.
+                    if (result.Status == AdStatus.OK && result.Message == "CLOSE_FINISHED")
                     {
                         error = AdsManager.AdsVideoEndError.None;
                     }

@@ -103,7 +103,7 @@ public class GameSave : Singleton<GameSave>, ISaveData
             // The loop reuses the character variable names, but here it walks the flag configs.
             foreach (var characterConfig in characterConfigList)
             {
-                if (characterConfig.LockType != cBaseItem.eLockType.Lock_Score || Singleton<GameSave>.I.IsCharacterUnlocked(characterConfig.ItemId))
+                if (characterConfig.LockType != cBaseItem.eLockType.Lock_Score || Singleton<GameSave>.I.IsFlagUnlocked(characterConfig.ItemId))
                     continue;
 
                 if (characterConfig.LockValue <= newScore)

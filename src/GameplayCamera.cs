@@ -24,4 +24,11 @@ public class GameplayCamera : MonoBehaviour
 
         I = this;
     }
+
+    void OnDestroy()
+    {
+        // Start may not have run, so there may be no texture yet.
+        if (rt != null)
+            rt.Release();
+    }
 }

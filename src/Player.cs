@@ -188,7 +188,7 @@ public class Player : MonoBehaviour
             // still set.
             if (SingletonMono<GameplayState>.I.State != GameplayState.eState.Win)
             {
-                mAnimator.SetTrigger("Ground");
+                if (mAnimator != null) mAnimator.SetTrigger("Ground");
                 SingletonMono<SoundManager>.Instance.PlaySFX(SoundManager.SOUND_SFX.JUMP_DOWN);
             }
             SingletonMono<GameplayState>.I.CuteFace.SetTrigger("Ground");

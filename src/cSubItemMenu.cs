@@ -89,6 +89,9 @@ public class cSubItemMenu : cBaseMenu
 
                 if (mGetCurrentId() == data.ItemId)
                 {
+                    // A current item set elsewhere while a pulse runs takes the pulse over.
+                    if (mEffect != null && mCurrentItem != ItemInfos[itemCount])
+                        SelectItem(ItemInfos[itemCount]);
                     mCurrentItem = ItemInfos[itemCount];
                 }
             }

@@ -30,6 +30,7 @@ static class Fixture
             File.WriteAllText(SaveFile, saveJson);
         }
         Fyber.NoFill = false;
+        Fyber.PlaybackError = false;
         return GameScene.Load();
     }
 

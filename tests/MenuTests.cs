@@ -131,7 +131,7 @@ public class MenuTests
         Assert.True(Save.IsCharacterUnlocked(100));
         Assert.Equal(100, Save.GetCurrentCharacter());
         Assert.False(Save.IsCharacterUnlocked(101));
-        Assert.Contains("  Character1 Unlocked\n", scene.Do("touch Box side", "wait 1", "tap Home", "wait 1.2", "tap Characters", "wait 1.2"));
+        Assert.Contains("  Character1 Unlocked *\n", scene.Do("touch Box side", "wait 1", "tap Home", "wait 1.2", "tap Characters", "wait 1.2"));
     }
 
     [Fact]
@@ -177,6 +177,12 @@ public class MenuTests
         AdsManager.AdsVideoEndError result = AdsManager.AdsVideoEndError.UserCancel;
         Assert.True(Ads.ShowVideo(r => result = r));
         Assert.Equal(AdsManager.AdsVideoEndError.None, result);
+        Assert.False(Ads.IsWatchingVideoAds());
+        Assert.True(Ads.IsVideoAvaiable());
+
+        Fyber.PlaybackError = true;
+        Assert.True(Ads.ShowVideo(r => result = r));
+        Assert.Equal(AdsManager.AdsVideoEndError.UserCancel, result);
         Assert.False(Ads.IsWatchingVideoAds());
         Assert.True(Ads.IsVideoAvaiable());
         Assert.True(Ads.ShowInterstitial());

@@ -1,7 +1,8 @@
 // Stand-in for the Fyber ad SDK (namespace FyberPlugin), not the SDK: no ad network is reached.
 // A request made after Start is answered at once with an ad of its format, or AdNotAvailable while
 // the host hook NoFill is set; a request before Start fails. Starting an ad plays it to its end at
-// once: AdStarted, then AdFinished with status OK and "CLOSE_FINISHED".
+// once: AdStarted, then AdFinished with status OK and "CLOSE_FINISHED", or status Error while the
+// host hook PlaybackError is set.
 using System;
 
 namespace FyberPlugin
@@ -53,7 +54,9 @@ namespace FyberPlugin
         internal static void Play(Ad ad)
         {
             AdStarted?.Invoke(ad);
-            AdFinished?.Invoke(new AdResult { Status = AdStatus.OK, AdFormat = ad.AdFormat, Message = "CLOSE_FINISHED" });
+            AdFinished?.Invoke(Fyber.PlaybackError
+                ? new AdResult { Status = AdStatus.Error, AdFormat = ad.AdFormat }
+                : new AdResult { Status = AdStatus.OK, AdFormat = ad.AdFormat, Message = "CLOSE_FINISHED" });
         }
     }
 
@@ -63,6 +66,9 @@ namespace FyberPlugin
 
         /// <summary>Host hook: the network has no ad to give.</summary>
         public static bool NoFill;
+
+        /// <summary>Host hook: an ad that starts fails while it plays.</summary>
+        public static bool PlaybackError;
 
         public static Fyber With(string appId) => new Fyber();
 
