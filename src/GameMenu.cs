@@ -288,7 +288,7 @@ public class GameMenu : SingletonMono<GameMenu>
             image.transform.localRotation = rotation;
             image.transform.localScale = scale;
 
-            image.DOFade(1f, 0.4f).OnComplete(() =>
+            image.DOFade(1f, GameConfig.PreEnterMenu_Time).OnComplete(() =>
             {
                 // Only image 0 runs the callback, so the menu switches once however many images
                 // there are.
@@ -297,8 +297,8 @@ public class GameMenu : SingletonMono<GameMenu>
                    enterCallback();
                 }
 
-                image.transform.DOLocalRotate(new Vector3(0f, 0f, -359f), 0.7f, RotateMode.FastBeyond360);
-                image.transform.DOScale(GameConfig.EnterEffect_Scale, 0.7f).OnComplete(() =>
+                image.transform.DOLocalRotate(new Vector3(0f, 0f, -359f), GameConfig.EnterMenu_Time, RotateMode.FastBeyond360);
+                image.transform.DOScale(GameConfig.EnterEffect_Scale, GameConfig.EnterMenu_Time).OnComplete(() =>
                 {
                     // Hiding image 0 here is what IsEnterEffectActive checks, so the transition
                     // counts as over only after the 0.4s fade plus 0.7s spin, about 1.1s.

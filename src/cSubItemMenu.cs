@@ -200,8 +200,8 @@ public class cSubItemMenu : cBaseMenu
         // Pulses up to ScaleEffectMax and then down to ScaleEffectMin, 0.8 s each, looping forever
         // (-1) until killed.
         mEffect = DOTween.Sequence();
-        mEffect.Append(mCurrentItem.ItemLocks[0].transform.parent.DOScale(GameConfig.ScaleEffectMax, 0.8f));
-        mEffect.Append(mCurrentItem.ItemLocks[0].transform.parent.DOScale(GameConfig.ScaleEffectMin, 0.8f));
+        mEffect.Append(mCurrentItem.ItemLocks[0].transform.parent.DOScale(GameConfig.ScaleEffectMax, GameConfig.ScaleEffectTime));
+        mEffect.Append(mCurrentItem.ItemLocks[0].transform.parent.DOScale(GameConfig.ScaleEffectMin, GameConfig.ScaleEffectTime));
         mEffect.SetLoops(-1);
     }
 }
