@@ -99,25 +99,24 @@ public class GameSave : Singleton<GameSave>, ISaveData
             }
 
             //check unlockable flag
-            characterConfigList = ItemConfig.sFlagConfig;
-            // The loop reuses the character variable names, but here it walks the flag configs.
-            foreach (var characterConfig in characterConfigList)
+            var flagConfigList = ItemConfig.sFlagConfig;
+            foreach (var flagConfig in flagConfigList)
             {
-                if (characterConfig.LockType != cBaseItem.eLockType.Lock_Score || Singleton<GameSave>.I.IsFlagUnlocked(characterConfig.ItemId))
+                if (flagConfig.LockType != cBaseItem.eLockType.Lock_Score || Singleton<GameSave>.I.IsFlagUnlocked(flagConfig.ItemId))
                     continue;
 
-                if (characterConfig.LockValue <= newScore)
+                if (flagConfig.LockValue <= newScore)
                 {
-                    if (characterConfig.ItemType == cBaseItem.eItemType.Character)
+                    if (flagConfig.ItemType == cBaseItem.eItemType.Character)
                     {
-                        Singleton<GameSave>.I.SetCharacterUnlockedData(characterConfig.ItemId, 99999);
-                        Singleton<GameSave>.I.SetCurrentCharacter(characterConfig.ItemId);
+                        Singleton<GameSave>.I.SetCharacterUnlockedData(flagConfig.ItemId, 99999);
+                        Singleton<GameSave>.I.SetCurrentCharacter(flagConfig.ItemId);
                         SingletonMono<GameMenu>.I.SubCharacterMenu.UpdateUI();
                     }
                     else
                     {
-                        Singleton<GameSave>.I.SetFlagUnlockedData(characterConfig.ItemId, 99999);
-                        Singleton<GameSave>.I.SetCurrentFlag(characterConfig.ItemId);
+                        Singleton<GameSave>.I.SetFlagUnlockedData(flagConfig.ItemId, 99999);
+                        Singleton<GameSave>.I.SetCurrentFlag(flagConfig.ItemId);
                         SingletonMono<GameMenu>.I.SubFlagMenu.UpdateUI();
                     }
                     break;
