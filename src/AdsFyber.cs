@@ -124,8 +124,7 @@ public class AdsFyber : Singleton<AdsFyber>
 
     private void OnAdStarted(Ad ad)
     {
-        AdFormat adType = ad.AdFormat;
-        switch (adType)
+        switch (ad.AdFormat)
         {
             case AdFormat.REWARDED_VIDEO:
                 // A started video cannot be reused, so the buffer is cleared at once.

@@ -62,11 +62,8 @@ public class GameMenu : SingletonMono<GameMenu>
 
         SubMainMenu.GameplayButton.onClick.AddListener(() =>
         {
-            int id;
-            id = Singleton<GameSave>.I.GetCurrentCharacter();
-            var characterConfig = ItemConfig.GetCharacterData(id);
-            id = Singleton<GameSave>.I.GetCurrentFlag();
-            var flagConfig = ItemConfig.GetFlagData(id);
+            var characterConfig = ItemConfig.GetCharacterData(Singleton<GameSave>.I.GetCurrentCharacter());
+            var flagConfig = ItemConfig.GetFlagData(Singleton<GameSave>.I.GetCurrentFlag());
             // Character and flag are read from the save at click time, so any selection made in
             // the item menus applies to this run.
             SingletonMono<GameplayState>.I.PlayGame(characterConfig.GameplayDataPath, flagConfig.GameplayDataPath);
@@ -110,11 +107,8 @@ public class GameMenu : SingletonMono<GameMenu>
                 // The continue runs in the video callback whatever result it reports.
                 SingletonMono<AdsManager>.Instance.ShowVideo((AdsManager.AdsVideoEndError result) =>
                 {
-                    int id;
-                    id = Singleton<GameSave>.I.GetCurrentCharacter();
-                    var characterConfig = ItemConfig.GetCharacterData(id);
-                    id = Singleton<GameSave>.I.GetCurrentFlag();
-                    var flagConfig = ItemConfig.GetFlagData(id);
+                    var characterConfig = ItemConfig.GetCharacterData(Singleton<GameSave>.I.GetCurrentCharacter());
+                    var flagConfig = ItemConfig.GetFlagData(Singleton<GameSave>.I.GetCurrentFlag());
                     SingletonMono<GameplayState>.I.ContinuePlay(characterConfig.GameplayDataPath, flagConfig.GameplayDataPath);
                 });
             }
@@ -129,11 +123,8 @@ public class GameMenu : SingletonMono<GameMenu>
         });
         SubIngameDeadMenu.RetryButton.onClick.AddListener(() =>
         {
-            int id;
-            id = Singleton<GameSave>.I.GetCurrentCharacter();
-            var characterConfig = ItemConfig.GetCharacterData(id);
-            id = Singleton<GameSave>.I.GetCurrentFlag();
-            var flagConfig = ItemConfig.GetFlagData(id);
+            var characterConfig = ItemConfig.GetCharacterData(Singleton<GameSave>.I.GetCurrentCharacter());
+            var flagConfig = ItemConfig.GetFlagData(Singleton<GameSave>.I.GetCurrentFlag());
             SingletonMono<GameplayState>.I.PlayGame(characterConfig.GameplayDataPath, flagConfig.GameplayDataPath);
 
             SoundManager.Instance.PlaySFX(SoundManager.SOUND_SFX.MENU_CLICK);
